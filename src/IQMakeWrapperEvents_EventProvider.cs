@@ -108,12 +108,41 @@ namespace qmakewrapper1Lib {
             }
         }
 
+        event IQMakeWrapperEvents_destroyed_1EventHandler IQMakeWrapperEvents_Event.destroyed_1 {
+            add { this.add_destroyed_1(value); }
+            remove { this.remove_destroyed_1(value); }
+        }
+
+        event IQMakeWrapperEvents_customContextMenuRequestedEventHandler IQMakeWrapperEvents_Event.customContextMenuRequested {
+            add { this.add_customContextMenuRequested(value); }
+            remove { this.remove_customContextMenuRequested(value); }
+        }
+
         public IQMakeWrapperEvents_EventProvider(object pContainerObject) {
             this.m_ConnectionPointContainer = (IComConnectionPointContainer) pContainerObject;
         }
 
+        ~IQMakeWrapperEvents_EventProvider() {
+            this.ReleaseConnections();
+        }
+
+        // Unadvises every sink helper and releases the connection point; clearing both fields
+        // makes the next add call Init again.
+        private void ReleaseConnections() {
+            lock(this) {
+                if (this.m_ConnectionPoint != null) {
+                    foreach (IQMakeWrapperEvents_SinkHelper helper in this.m_aEventSinkHelpers) {
+                        this.m_ConnectionPoint.Unadvise(helper.m_dwCookie);
+                    }
+                    Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    this.m_ConnectionPoint = null;
+                    this.m_aEventSinkHelpers = null;
+                }
+            }
+        }
+
         public void Dispose() {
-            this.Finalize();
+            this.ReleaseConnections();
             GC.SuppressFinalize(this);
         }
     }

@@ -75,6 +75,31 @@ namespace qmakewrapper1Lib
     }
 
     /// <summary>
+    /// QMakeWrapper interface: the coclass interface that callers create with new QMakeWrapper().
+    /// </summary>
+    [ComImport()]
+    [GuidAttribute("3B12CAFA-2475-4696-A42C-A330A44C75CA")]
+    [CoClassAttribute(typeof(qmakewrapper1Lib.QMakeWrapperClass))]
+    public interface QMakeWrapper : qmakewrapper1Lib.IQMakeWrapper, qmakewrapper1Lib.IQMakeWrapperEvents_Event
+    {
+    }
+
+    /// <summary>
+    /// IQMakeWrapperEvents_Event interface: the events of IQMakeWrapperEvents. The runtime creates
+    /// the provider named here for a control when a handler is added.
+    /// </summary>
+    [ComVisibleAttribute(false)]
+    [ComEventInterfaceAttribute(typeof(qmakewrapper1Lib.IQMakeWrapperEvents), typeof(qmakewrapper1Lib.IQMakeWrapperEvents_EventProvider))]
+    public interface IQMakeWrapperEvents_Event
+    {
+        
+        // Events:
+        event qmakewrapper1Lib.IQMakeWrapperEvents_destroyed_1EventHandler destroyed_1;
+        
+        event qmakewrapper1Lib.IQMakeWrapperEvents_customContextMenuRequestedEventHandler customContextMenuRequested;
+    }
+
+    /// <summary>
     /// QMakeWrapper coclass.
     /// </summary>
     /// <guid>3DE52853-C379-41AC-8FB8-41FE8DEE6389</guid>
@@ -180,6 +205,11 @@ namespace qmakewrapper1Lib
         [DispIdAttribute(58)]
         [MethodImplAttribute(MethodImplOptions.PreserveSig | MethodImplOptions.InternalCall)]
         public virtual extern bool isFlat();
+        
+        // Events:
+        public virtual extern event qmakewrapper1Lib.IQMakeWrapperEvents_destroyed_1EventHandler destroyed_1;
+        
+        public virtual extern event qmakewrapper1Lib.IQMakeWrapperEvents_customContextMenuRequestedEventHandler customContextMenuRequested;
     }
 
 
