@@ -1,5 +1,7 @@
 namespace Example {
     using System;
+    using System.Reflection;
+    using System.Runtime.InteropServices;
     using qmakewrapper1Lib;
 
     /// <summary>
@@ -31,8 +33,18 @@ namespace Example {
             }
             wrapper.setWindowTitle(args[0]);
             wrapper.show();
+            IQMakeWrapperEvents_Event events = EventsOf(wrapper);
+            events.destroyed_1 += () => Console.WriteLine("event: destroyed_1");
             Console.WriteLine("close: " + wrapper.close());
+            ((IDisposable) events).Dispose();
             return 0;
+        }
+
+        // Mono does not create the event provider named by ComEventInterface when a handler is
+        // added on the control, as the .NET runtime does: this takes that step.
+        private static IQMakeWrapperEvents_Event EventsOf(QMakeWrapper wrapper) {
+            ComEventInterfaceAttribute attribute = (ComEventInterfaceAttribute) typeof(IQMakeWrapperEvents_Event).GetCustomAttributes(typeof(ComEventInterfaceAttribute), false)[0];
+            return (IQMakeWrapperEvents_Event) Activator.CreateInstance(attribute.EventProvider, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new object[] { wrapper }, null);
         }
     }
 }
