@@ -15,12 +15,10 @@ namespace qmakewrapper1Lib {
         private ArrayList m_aEventSinkHelpers;
         private IComConnectionPoint m_ConnectionPoint;
         private void Init() {
-            IComConnectionPoint pICP = null;
             // Interface ID of the event source whose connection point is requested from the
             // container.
-            Guid tmpGUID = new Guid(new byte[] { 0xbf, 0x42, 100, 0xd5, 0x1c, 0xe7, 0x3d, 0x4b, 0xa5, 10, 0x29, 0x60, 210, 0x18, 0xf7, 0x2a });
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref tmpGUID, out pICP);
-            this.m_ConnectionPoint = (IComConnectionPoint) pICP;
+            Guid eventsInterfaceId = new Guid(new byte[] { 0xbf, 0x42, 100, 0xd5, 0x1c, 0xe7, 0x3d, 0x4b, 0xa5, 10, 0x29, 0x60, 210, 0x18, 0xf7, 0x2a });
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref eventsInterfaceId, out this.m_ConnectionPoint);
             this.m_aEventSinkHelpers = new ArrayList();
         }
         public void add_destroyed_1(IQMakeWrapperEvents_destroyed_1EventHandler value) {
@@ -31,14 +29,11 @@ namespace qmakewrapper1Lib {
                     this.Init();
                 }
                 IQMakeWrapperEvents_SinkHelper helper = new IQMakeWrapperEvents_SinkHelper();
-                int cookie = 0;
                 // Advise runs before the helper is stored, so if it throws, nothing is added to
                 // the list. The cookie is what Unadvise needs later.
-                this.m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                this.m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_destroyed_1Delegate = (IQMakeWrapperEvents_destroyed_1EventHandler) Delegate.Combine(helper.m_destroyed_1Delegate, value);
                 this.m_aEventSinkHelpers.Add(helper);
-                return;
             }
         }
 
@@ -67,7 +62,6 @@ namespace qmakewrapper1Lib {
                         }
                     }
                 }
-                return;
             }
         }
 
@@ -77,12 +71,9 @@ namespace qmakewrapper1Lib {
                     this.Init();
                 }
                 IQMakeWrapperEvents_SinkHelper helper = new IQMakeWrapperEvents_SinkHelper();
-                int cookie = 0;
-                this.m_ConnectionPoint.Advise(helper, out cookie);
-                helper.m_dwCookie = cookie;
+                this.m_ConnectionPoint.Advise(helper, out helper.m_dwCookie);
                 helper.m_customContextMenuRequestedDelegate = (IQMakeWrapperEvents_customContextMenuRequestedEventHandler) Delegate.Combine(helper.m_customContextMenuRequestedDelegate, value);
                 this.m_aEventSinkHelpers.Add(helper);
-                return;
             }
         }
 
@@ -104,7 +95,6 @@ namespace qmakewrapper1Lib {
                         }
                     }
                 }
-                return;
             }
         }
 
