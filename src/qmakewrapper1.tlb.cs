@@ -2,7 +2,6 @@ namespace qmakewrapper1Lib
 {
     using System.Runtime.CompilerServices;
     using System.Runtime.InteropServices;
-    using System.Runtime.InteropServices.ComTypes;
     
     
     /// <summary>
@@ -477,7 +476,7 @@ namespace qmakewrapper1Lib
         {
             // An event that arrives with no handler attached is dropped here, rather than throwing
             // NullReferenceException back into the component's call.
-            if ((this.m_destroyed_1Delegate != null))
+            if (this.m_destroyed_1Delegate != null)
             {
                 // A multicast delegate runs every attached handler in order of attachment. An
                 // exception from one handler stops the rest and leaves this method.
@@ -493,7 +492,7 @@ namespace qmakewrapper1Lib
         /// </remarks>
         public void customContextMenuRequested(qmakewrapper1Lib.QPoint p_pos)
         {
-            if ((this.m_customContextMenuRequestedDelegate != null))
+            if (this.m_customContextMenuRequestedDelegate != null)
             {
                 // p_pos is a copy of the struct, so a handler that changes it does not affect the
                 // component's point or the other handlers.
